@@ -76,7 +76,8 @@ namespace KNmIgcgoBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
-            // Replacing com does not close the previous channel.
+            // The previous channel is aborted before it is replaced, as it may be faulted.
+            if (com != null) ((ICommunicationObject)com).Abort();
             com = new  KactusDiscovery.ServiceWrapper<ServiceReference.IKNmIgcgoWCF>(valueA, valueB).Channel;
         }
         
