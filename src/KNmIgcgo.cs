@@ -375,8 +375,7 @@ namespace KNmIgcgoBD
             try
             {
                 object[] pData = (object[])pDataIN;
-                int valor = com.GenerarRMT( pData);
-                return valor;
+                return com.GenerarRMT(pData);
             }
             catch (FaultException ex) { throw new COMException(ex.Message); }
             catch (System.ServiceModel.CommunicationException ex) { throw new COMException(ex.GetType().FullName + "  " + Message); }
