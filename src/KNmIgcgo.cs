@@ -142,7 +142,7 @@ namespace KNmIgcgoBD
             if (Params is DBNull)
                 Params = "";
             object[] dtParams;
-            if (Params is object[] && !(Params is DBNull))
+            if (Params is object[])
                 dtParams = (object[])Params;
             else
             {
